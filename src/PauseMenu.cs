@@ -98,4 +98,9 @@ public class PauseMenu : MonoBehaviour {
 		loadAd.bannerView.Destroy ();
 		Application.LoadLevel (levelManager.mainMenu);
 	}
+
+	//usado pelos botoes Uniforme1 e Uniforme2
+	public void SelectUniform(int uniform){
+		PlayerPrefs.SetInt ("SelectedUniform", uniform);
+	}
 }
