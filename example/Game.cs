@@ -38,7 +38,7 @@ public static class Game {
 				return View ();
 			case "click" when o && o.SendMessage (w[2], w.Length > 3 ? Number (w[3]) : null):
 				break;
-			case "touch" when o && o.GetComponent<Collider2D> () && GameObject.Find (w[2])?.GetComponent<Collider2D> () is Collider2D other && other:
+			case "touch" when o && o.GetComponent<Collider2D> () && GameObject.Find (w[2])?.GetComponent<Collider2D> () is Collider2D other:
 				o.SendMessage ("OnTriggerEnter2D", other);
 				other.gameObject.SendMessage ("OnTriggerEnter2D", o.GetComponent<Collider2D> ());
 				break;

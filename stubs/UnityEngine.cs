@@ -44,7 +44,7 @@ namespace UnityEngine {
 
 	public class GameObject : Object {
 		public string tag = "Untagged";
-		public bool activeSelf = true;
+		internal bool activeSelf = true;
 		public Transform transform;
 		internal bool kept;
 		internal List<Component> components = new List<Component> ();
@@ -55,7 +55,7 @@ namespace UnityEngine {
 			Host.objects.Add (this);
 		}
 
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? true); } }
+		internal bool activeInHierarchy { get { return activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? true); } }
 		internal GameObject Root { get { return transform.parent?.gameObject.Root ?? this; } }
 		internal bool IsUnder (GameObject top) { return ReferenceEquals (this, top) || (transform.parent?.gameObject.IsUnder (top) ?? false); }
 
