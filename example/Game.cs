@@ -1,5 +1,6 @@
-// The start: it does the engine's part as host. It registers the three scenes, built in code (missing art is
-// blank sprites), loads MainMenu and takes typed commands in place of the player's touches.
+// The start: it does the engine's part as host. It registers the scenes (the menus and the chapter's 15 levels),
+// built in code (missing art is blank sprites), loads MainMenu and takes typed commands in place of the player's
+// touches.
 using System;
 using System.Globalization;
 using System.IO;
@@ -13,7 +14,7 @@ public static class Game {
 	static Game () {
 		Host.Register ("MainMenu", MainMenuScene);
 		Host.Register ("levelSelect", LevelSelectScene);
-		Host.Register ("Level_1_1", LevelScene);
+		foreach (var n in Enumerable.Range (1, 15)) Host.Register ("Level_1_" + n, () => LevelScene (n));
 	}
 
 	public static void Main () {
@@ -27,7 +28,7 @@ public static class Game {
 		return Step ();
 	}
 
-	// click OBJECT METHOD [NUMBER], touch OBJECT OTHER, move OBJECT X Y, wait SECONDS
+	// click OBJECT METHOD [NUMBER], touch OBJECT OTHER, move OBJECT X Y, wait SECONDS, load SCENE
 	public static string Run (string line) {
 		var w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		try {
@@ -42,6 +43,8 @@ public static class Game {
 				o.SendMessage ("OnTriggerEnter2D", other);
 				other.gameObject.SendMessage ("OnTriggerEnter2D", o.GetComponent<Collider2D> ());
 				break;
+			case "load" when Application.CanStreamedLevelBeLoaded (w[1]):
+				return Load (w[1]);
 			case "move" when o:
 				o.transform.position = new Vector3 (Number (w[2]), Number (w[3]), o.transform.position.z);
 				break;
@@ -131,18 +134,19 @@ public static class Game {
 		select.objective45Text.text = "Consiga as 45 estrelas do Episódio 1 para ganhar um uniforme novo!";
 	}
 
-	static void LevelScene () {
+	static void LevelScene (int number) {
 		var custom = Add<LevelCustom> ("LevelCustom");
 		custom.startingLives = 3;
 		custom.levelChapter = 1;
-		custom.levelNumber = 1;
+		custom.levelNumber = number;
 		custom.levelTitle = "O primeiro dia";
 		custom.levelObjective = "Colete as mandiocas e chegue ao fim da fase!";
 		custom.pointsFor1Star = 100;
 		custom.pointsFor2Stars = 200;
 		custom.pointsFor3Stars = 300;
-		custom.nextLevelChapter = 1;
-		custom.nextLevelNumber = 2;
+		// the chapter's last level unlocks the next chapter's first
+		custom.nextLevelChapter = number < 15 ? 1 : 2;
+		custom.nextLevelNumber = number < 15 ? number + 1 : 1;
 
 		Make ("AudioOnOff").AddComponent<AudioOnOff> ();
 		var audio = Add<AudioController> ("AudioController");

@@ -191,6 +191,7 @@ namespace UnityEngine {
 		public static string loadedLevelName { get { return Host.scenes[loadedLevel].name; } }
 		public static void LoadLevel (int index) { Host.pending = index; }
 		public static void LoadLevel (string name) { LoadLevel (Host.scenes.FindIndex (s => s.name == name)); }
+		public static bool CanStreamedLevelBeLoaded (string name) { return Host.scenes.Exists (s => s.name == name); }
 	}
 
 	public class Sprite : Object { }
@@ -215,14 +216,13 @@ namespace UnityEngine {
 	// Clips have no length: a song plays until it is stopped or replaced; one-shots are said on the console.
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play () { isPlaying = true; }
 		public void Stop () { isPlaying = false; }
 		public void PlayOneShot (AudioClip clip, float volumeScale = 1f) {
 			Console.WriteLine ("[audio] " + clip.name + (volumeScale != 1f ? " " + volumeScale : ""));
 		}
-		void OnEnable () { if (playOnAwake && clip) Play (); }
+		void OnEnable () { if (clip) Play (); }
 	}
 
 	// Each state lasts one second of scaled time.

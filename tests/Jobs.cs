@@ -84,9 +84,13 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void LevelSelectSumsTheStarsAndUnlocksUniform2OnlyAt45 () {
-		for (int i = 1; i < 16; i++) PlayerPrefs.SetInt ("StarsOnLevel_1_" + i, 3);
-		var view = Load ("levelSelect");
+	public void FifteenLevelsPlayedGive45StarsAndUniform2WhichGoesBelowIt () {
+		for (int i = 1; i < 16; i++)
+			Assert.Contains ("ResultBreadcrumb: Episódio 1 - Level " + i + "\n", Run ("load Level_1_" + i, "click Splash LevelStart",
+				"touch Player Mandioca1", "touch Player Mandioca2", "touch Player LevelEnd"));
+		Assert.Equal (1, PlayerPrefs.GetInt ("LockOnLevel_2_1"));
+		Assert.StartsWith ("can't: load Nope\n", Run ("load Nope", "wait 0.1"));
+		var view = Run ("load levelSelect");
 		Assert.Contains ("TotalStars: 45", view);
 		Assert.Contains ("Objective45: Parabéns", view);
 		Assert.Equal (1, PlayerPrefs.GetInt ("Uniform2_ulock"));
