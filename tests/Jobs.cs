@@ -84,7 +84,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void FifteenLevelsPlayedGive45StarsAndUniform2WhichGoesBelowIt () {
+	public void LevelSelectSumsTheStarsAndUnlocksUniform2OnlyAt45 () {
 		for (int i = 1; i < 16; i++)
 			Assert.Contains ("ResultBreadcrumb: Episódio 1 - Level " + i + "\n", Run ("load Level_1_" + i, "click Splash LevelStart",
 				"touch Player Mandioca1", "touch Player Mandioca2", "touch Player LevelEnd"));
