@@ -123,7 +123,8 @@ public static class Game {
 
 	static void LevelSelectScene () {
 		var select = Add<LevelSelect> ("LevelSelect");
-		select.chaptersContainer = Add<SpriteRenderer> ("Chapters").transform;
+		// the container sits off the origin, as a UI object would
+		select.chaptersContainer = At (Add<SpriteRenderer> ("Chapters").gameObject, 0, 1).transform;
 		select.numberOfChapters = 3;
 		select.leftButton = Add<Button> ("LeftButton");
 		select.rightButton = Add<Button> ("RightButton");
@@ -161,6 +162,12 @@ public static class Game {
 		audio.levelSong = Clip ("levelSong");
 		Make ("LoadAd").AddComponent<LoadAd> ();
 
+		// the splash starts before the pause menu, an order that Unity leaves open
+		var splash = Add<LevelSplashScreen> ("Splash");
+		splash.levelTitle = Add<Text> ("LevelTitle", splash.gameObject);
+		splash.levelBreadCrumb = Add<Text> ("LevelBreadcrumb", splash.gameObject);
+		splash.levelObjective = Add<Text> ("LevelObjective", splash.gameObject);
+
 		var pause = Make ("Pause Game");
 		var pauseMenu = Add<PauseMenu> ("PauseMenu");
 		pauseMenu.pauseTexts = Texts ("pauseTexts.txt");
@@ -169,11 +176,6 @@ public static class Game {
 		var uniforms = Make ("Uniformes", pause);
 		Add<Image> ("checkmark", Make ("Uniforme1", uniforms));
 		Add<Image> ("checkmark", Make ("Uniforme2", uniforms));
-
-		var splash = Add<LevelSplashScreen> ("Splash");
-		splash.levelTitle = Add<Text> ("LevelTitle", splash.gameObject);
-		splash.levelBreadCrumb = Add<Text> ("LevelBreadcrumb", splash.gameObject);
-		splash.levelObjective = Add<Text> ("LevelObjective", splash.gameObject);
 
 		var over = Add<LevelOver> ("Results");
 		over.breadcrumb = Add<Text> ("ResultBreadcrumb", over.gameObject);

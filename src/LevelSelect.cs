@@ -30,7 +30,7 @@ public class LevelSelect : MonoBehaviour {
 		speed = 0;
 		chapterIncrement = 640.0f; 
 		containerInitialPos = chaptersContainer.transform.position;
-		containerInitialPos = containerFinalPos;
+		containerFinalPos = containerInitialPos;
 
 		// Sums chapter 1, levels 1 to 15. Missing keys read as 0, so the maximum is 15 × 3 = 45
 		// stars.

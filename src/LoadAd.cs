@@ -24,6 +24,7 @@ public class LoadAd : MonoBehaviour {
 	}
 
 	public void HandleInterstitialClosed (object sender, System.EventArgs args){
+		bannerView.Destroy ();
 		Application.LoadLevel ("levelSelect");
 	} 
 

@@ -23,18 +23,18 @@ public class PauseMenu : MonoBehaviour {
 		uniformes = GameObject.Find("/Pause Game/Uniformes");
 		uniform1check = GameObject.Find("/Pause Game/Uniformes/Uniforme1/checkmark");
 		uniform2check = GameObject.Find("/Pause Game/Uniformes/Uniforme2/checkmark");
+		// Found here, as the splash screen calls Pause from its own Start.
+		levelManager = FindObjectOfType<LevelManager> ();
+		if (pauseTexts != null) {
+			pauseTextstLines = (pauseTexts.text.Split ('\n'));
+		}
 	}
 
 	// Use this for initialization
 	void Start () {
-		levelManager = FindObjectOfType<LevelManager> ();
 		loadAd = FindObjectOfType<LoadAd> ();
 		audioOnOff = FindObjectOfType<AudioOnOff> ();
 		audioController = FindObjectOfType<AudioController> ();
-
-		if (pauseTexts != null) {
-			pauseTextstLines = (pauseTexts.text.Split ('\n'));
-		}
 
 		// A missing key reads as 0, so the uniforms stay hidden until unlocked.
 		if (PlayerPrefs.GetInt ("Uniform2_ulock") == 1) {
