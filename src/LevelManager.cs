@@ -239,7 +239,7 @@ public class LevelManager : MonoBehaviour {
 		timeSeconds = Mathf.FloorToInt (timer - (timeMinutes * 60));
 		niceTime = string.Format("{0:0}:{1:00}", timeMinutes, timeSeconds);
 
-		timerNumberText.text = string .Empty + niceTime;
+		timerNumberText.text = niceTime;
 	} // em multiplas de 60, diferença dos segundos e multiplas de 60
 
 		public void UniformHandle () {

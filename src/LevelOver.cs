@@ -44,9 +44,9 @@ public class LevelOver : MonoBehaviour {
 		levelManager.mask.SetActive(true);
 		levelManager.timeStop = true;
 
-		lifeNumber.text = string .Empty + levelManager.playerLifes;
-		mandiocaNumber.text = string .Empty + levelManager.playerMandiocas;
-		timeSpent.text = string .Empty + levelManager.niceTime;
+		lifeNumber.text = levelManager.playerLifes.ToString ();
+		mandiocaNumber.text = levelManager.playerMandiocas.ToString ();
+		timeSpent.text = levelManager.niceTime;
 
 		// Every second costs 10 points, each life is worth 100, and each mandioca 50. For example,
 		// 3 lives, 10 mandiocas and 0:40 give 300 + 500 − 400 = 400; at 1:30 the result would be

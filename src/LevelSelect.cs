@@ -64,7 +64,7 @@ public class LevelSelect : MonoBehaviour {
 		if (chaptersContainer.transform.position.x == chapterIncrement) {
 			BackToMainMenu ();
 		}
-		totalStarsText.text = string .Empty + totalStars;
+		totalStarsText.text = totalStars.ToString ();
 	}
 
 	public void NextChapter () {
